@@ -1,0 +1,32 @@
+// Stand-in for the Android device API (Android.Media): no Android workload or device here.
+namespace Android.Media
+{
+    public class AudioAttributes
+    {
+        public AudioFlags Flags { get; private set; }
+
+        public Stream LegacyStreamType { get; private set; } = Stream.Music;
+
+        public class Builder
+        {
+            private readonly AudioAttributes _attributes = new AudioAttributes();
+
+            public Builder SetFlags(AudioFlags flags)
+            {
+                _attributes.Flags = flags;
+                return this;
+            }
+
+            public Builder SetLegacyStreamType(Stream streamType)
+            {
+                _attributes.LegacyStreamType = streamType;
+                return this;
+            }
+
+            public AudioAttributes Build()
+            {
+                return _attributes;
+            }
+        }
+    }
+}
