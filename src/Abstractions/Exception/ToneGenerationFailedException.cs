@@ -1,0 +1,9 @@
+namespace RENBEVIA.Foundation.Audio.Abstractions.Exception
+{
+    public class ToneGenerationFailedException : System.Exception
+    {
+        public ToneGenerationFailedException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace RENBEVIA.Foundation.Audio.Abstractions.Models
+{
+    public enum Routing
+    {
+        Speaker,
+        Earpiece
+    }
+}

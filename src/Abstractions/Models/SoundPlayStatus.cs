@@ -1,0 +1,12 @@
+namespace RENBEVIA.Foundation.Audio.Abstractions.Models
+{
+    public enum SoundPlayStatus
+    {
+        Optimal,
+        CallInProgress,
+        DoNotDisturb,
+        HeadsetConnected,
+        DeviceVolumeLow,
+        DeviceVolumeHigh
+    }
+}
