@@ -101,11 +101,8 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
 
                 await audioTrack.WriteAsync(tone, 0, tone.Length);
 
-                // Completes with true from the marker or with false from the timeout. Either way
-                // the method returns true, because only an exception gives false.
-                await _tonePlayedTaskCompletionSource.Task;
-
-                return true;
+                // Completes with true from the marker or with false from the timeout.
+                return await _tonePlayedTaskCompletionSource.Task;
             }
             catch (Exception e)
             {

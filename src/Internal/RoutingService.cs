@@ -28,10 +28,10 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
                     case Routing.Speaker:
                         _audioManager.Mode = Mode.Normal;
                         break;
-                    // Earpiece routing turns the speakerphone on and switches to communication
+                    // Earpiece routing turns the speakerphone off and switches to communication
                     // mode, in that order.
                     case Routing.Earpiece:
-                        _audioManager.SpeakerphoneOn = true;
+                        _audioManager.SpeakerphoneOn = false;
                         _audioManager.Mode = Mode.InCommunication;
                         break;
                 }
