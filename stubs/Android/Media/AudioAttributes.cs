@@ -3,8 +3,6 @@ namespace Android.Media
 {
     public class AudioAttributes
     {
-        public AudioFlags Flags { get; private set; }
-
         public Stream LegacyStreamType { get; private set; } = Stream.Music;
 
         public class Builder
@@ -13,7 +11,6 @@ namespace Android.Media
 
             public Builder SetFlags(AudioFlags flags)
             {
-                _attributes.Flags = flags;
                 return this;
             }
 

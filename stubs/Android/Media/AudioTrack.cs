@@ -23,8 +23,6 @@ namespace Android.Media
             StreamType = streamType;
             SampleRate = sampleRateInHz;
             ChannelConfiguration = channelConfig;
-            AudioFormat = audioFormat;
-            Mode = mode;
             State = AudioTrackState.Initialized;
             ((AudioManager)Application.Context.GetSystemService(Context.AudioService)).Tracks.Add(this);
         }
@@ -36,10 +34,6 @@ namespace Android.Media
         public int SampleRate { get; }
 
         public ChannelOut ChannelConfiguration { get; }
-
-        public Encoding AudioFormat { get; }
-
-        public AudioTrackMode Mode { get; }
 
         public AudioTrackState State { get; private set; }
 
