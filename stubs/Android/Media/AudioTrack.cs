@@ -39,7 +39,7 @@ namespace Android.Media
 
         public bool IsPlaying { get; private set; }
 
-        public int PlaybackHeadPosition { get; private set; }
+        public int PlaybackHeadPosition => PlayedBytes.Count / FrameSizeInBytes;
 
         public AudioDeviceInfo PreferredDevice { get; private set; }
 
@@ -75,9 +75,8 @@ namespace Android.Media
         {
             if (IsPlaying)
             {
-                PlayedBytes.AddRange(new ArraySegment<byte>(audioData, offsetInBytes, sizeInBytes));
                 var headBefore = PlaybackHeadPosition;
-                PlaybackHeadPosition += sizeInBytes / FrameSizeInBytes;
+                PlayedBytes.AddRange(new ArraySegment<byte>(audioData, offsetInBytes, sizeInBytes));
                 if (_markerPosition > 0 && headBefore < _markerPosition && PlaybackHeadPosition >= _markerPosition)
                 {
                     MarkerReached?.Invoke(this, new MarkerReachedEventArgs());
