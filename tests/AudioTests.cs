@@ -79,7 +79,8 @@ namespace RENBEVIA.Foundation.Audio.Droid.Tests
             Assert.Equal(tone, track.PlayedBytes);
             Assert.Equal(expectedStream, track.StreamType);
             Assert.Equal(16000, track.SampleRate);
-            Assert.Equal(AudioDeviceType.BuiltinSpeaker, track.PreferredDevice.Type);
+            // Preferred devices exist only from API 23 on.
+            Assert.Equal(sdk >= BuildVersionCodes.M ? AudioDeviceType.BuiltinSpeaker : null, track.PreferredDevice?.Type);
             Assert.Equal(AudioTrackState.Uninitialized, track.State);
         }
 

@@ -174,6 +174,13 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
 
         private void SetSpeakerAsPreferredDevice(AudioTrack audioTrack)
         {
+            // GetDevices and SetPreferredDevice need API 23, so older devices leave device routing
+            // to the system.
+            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            {
+                return;
+            }
+
             // The variable name says inputs, but these are output devices. A null result leaves
             // device routing to the system.
             var inputTypes = _audioManager.GetDevices(GetDevicesTargets.Outputs);

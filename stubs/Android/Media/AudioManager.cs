@@ -29,6 +29,12 @@ namespace Android.Media
 
         public AudioDeviceInfo[] GetDevices(GetDevicesTargets flags)
         {
+            // Added in API 23: an older device has no such method.
+            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            {
+                throw new MissingMethodException("AudioManager.getDevices needs API 23.");
+            }
+
             return OutputDevices.ToArray();
         }
 
