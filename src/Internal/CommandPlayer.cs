@@ -181,17 +181,16 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
                 return;
             }
 
-            // The variable name says inputs, but these are output devices. A null result leaves
-            // device routing to the system.
-            var inputTypes = _audioManager.GetDevices(GetDevicesTargets.Outputs);
+            // A null result leaves device routing to the system.
+            var outputDevices = _audioManager.GetDevices(GetDevicesTargets.Outputs);
 
-            if (inputTypes == null)
+            if (outputDevices == null)
             {
                 return;
             }
 
             // If there is no built-in speaker, null is passed, which clears any preferred device.
-            var speaker = inputTypes.FirstOrDefault(d => d.Type == AudioDeviceType.BuiltinSpeaker);
+            var speaker = outputDevices.FirstOrDefault(d => d.Type == AudioDeviceType.BuiltinSpeaker);
             audioTrack.SetPreferredDevice(speaker);
         }
 

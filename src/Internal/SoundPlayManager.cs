@@ -187,15 +187,15 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
                 return _audioManager.WiredHeadsetOn;
             }
 
-            var inputTypes = _audioManager.GetDevices(GetDevicesTargets.Outputs);
+            var outputDevices = _audioManager.GetDevices(GetDevicesTargets.Outputs);
 
-            if (inputTypes == null)
+            if (outputDevices == null)
             {
                 return false;
             }
 
             // USB audio devices count as a headset as well. Bluetooth devices do not.
-            bool wiredHeadsetOn = inputTypes.Any(d => d.Type == AudioDeviceType.WiredHeadphones
+            bool wiredHeadsetOn = outputDevices.Any(d => d.Type == AudioDeviceType.WiredHeadphones
                                                         || d.Type == AudioDeviceType.WiredHeadset
                                                         || d.Type == AudioDeviceType.UsbHeadset
                                                         || d.Type == AudioDeviceType.UsbDevice);
