@@ -30,7 +30,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
 
             // The AudioTrack builder needs API 23, so older devices fall back to the deprecated
             // constructor that takes a stream type.
-            if ((int) Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {
 #pragma warning disable 618
                 audioTrack = new Android.Media.AudioTrack(GetStream(),

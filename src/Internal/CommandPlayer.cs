@@ -176,7 +176,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
         {
             // GetDevices and SetPreferredDevice need API 23, so older devices leave device routing
             // to the system.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {
                 return;
             }

@@ -162,7 +162,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
 
         private bool IsDoNotDisturbEnabled()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {
                 return _audioManager.RingerMode == RingerMode.Silent;
             }
@@ -182,7 +182,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
         /// <returns></returns>
         private bool IsHeadsetConnected()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {
                 return _audioManager.WiredHeadsetOn;
             }

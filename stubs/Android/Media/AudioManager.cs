@@ -30,7 +30,7 @@ namespace Android.Media
         public AudioDeviceInfo[] GetDevices(GetDevicesTargets flags)
         {
             // Added in API 23: an older device has no such method.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {
                 throw new MissingMethodException("AudioManager.getDevices needs API 23.");
             }
