@@ -71,8 +71,7 @@ namespace RENBEVIA.Foundation.Audio.Droid
 
         private static void SetConfiguredOutputStream(IBasicLocator locator, OutputStream outputStream)
         {
-            var volumeManager = locator.Resolve<ISoundPlayManager>();
-            volumeManager.SetDeviceStream(outputStream);
+            locator.Resolve<ISoundPlayManager>().SetDeviceStream(outputStream);
         }
     }
 }

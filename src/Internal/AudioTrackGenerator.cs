@@ -78,9 +78,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
         {
             var currentStream = _soundPlayManager.GetDeviceStream();
 
-            var stream = currentStream == OutputStream.Earpiece ? Android.Media.Stream.Ring : Android.Media.Stream.Music;
-
-            return stream;
+            return currentStream == OutputStream.Earpiece ? Android.Media.Stream.Ring : Android.Media.Stream.Music;
         }
     }
 }

@@ -142,7 +142,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
             var timeout = CalculatePlayingTime(tone);
             var cancellationTokenSource = new CancellationTokenSource(timeout);
 
-            var cancellationTokenRegistration = cancellationTokenSource.Token.Register(() => 
+            return cancellationTokenSource.Token.Register(() => 
             {
                 // The timer also fires after a normal finish. This check skips the error log in
                 // that case.
@@ -154,8 +154,6 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
                 Log.Error($"ARC Command execution exceeded timeout of {timeout} ms!");
                 _tonePlayedTaskCompletionSource.TrySetResult(false); 
             });
-
-            return cancellationTokenRegistration;
         }
 
         private void OnMarkerReached(object s, AudioTrack.MarkerReachedEventArgs e)

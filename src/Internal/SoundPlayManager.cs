@@ -156,8 +156,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
 
         private bool IsCallInProgress()
         {
-            var callInProgress = _audioManager.Mode == Mode.InCall;
-            return callInProgress;
+            return _audioManager.Mode == Mode.InCall;
         }
 
         private bool IsDoNotDisturbEnabled()
@@ -169,8 +168,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
 
             // From API 23 on, any interruption filter other than All, or a silent ringer, counts
             // as do-not-disturb.
-            var doNotDisturbEnabled = !NoNotificationsAreSuppressed() || _audioManager.RingerMode == RingerMode.Silent;
-            return doNotDisturbEnabled;
+            return !NoNotificationsAreSuppressed() || _audioManager.RingerMode == RingerMode.Silent;
         }
 
         /// <summary>
@@ -195,12 +193,10 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
             }
 
             // USB audio devices count as a headset as well. Bluetooth devices do not.
-            bool wiredHeadsetOn = outputDevices.Any(d => d.Type == AudioDeviceType.WiredHeadphones
-                                                        || d.Type == AudioDeviceType.WiredHeadset
-                                                        || d.Type == AudioDeviceType.UsbHeadset
-                                                        || d.Type == AudioDeviceType.UsbDevice);
-
-            return wiredHeadsetOn;
+            return outputDevices.Any(d => d.Type == AudioDeviceType.WiredHeadphones
+                                          || d.Type == AudioDeviceType.WiredHeadset
+                                          || d.Type == AudioDeviceType.UsbHeadset
+                                          || d.Type == AudioDeviceType.UsbDevice);
         }
 
         public void SetVolumeTooHighThreshold(int percentage)
