@@ -156,7 +156,7 @@ namespace RENBEVIA.Foundation.Audio.Droid.Internal
             });
         }
 
-        private void OnMarkerReached(object s, AudioTrack.MarkerReachedEventArgs e)
+        private void OnMarkerReached(object sender, AudioTrack.MarkerReachedEventArgs e)
         {
             try
             {
